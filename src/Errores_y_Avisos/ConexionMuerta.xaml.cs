@@ -1,0 +1,25 @@
+using System;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace Proyecto_G1_BrazoKinect_2020.Errores_y_Avisos
+{
+    /// <summary>
+    /// Interaction logic for ConexionMuerta.xaml
+    /// </summary>
+    public partial class ConexionMuerta : Window
+    {
+        public ConexionMuerta()
+        {
+            InitializeComponent();
+        }
+
+        /// <summary>
+        /// Closes this lost-connection notice window when the hooked event fires.
+        /// </summary>
+        private void Cerrando(object sender, EventArgs e)
+        {
+            this.Close();
+        }
+    }
+}
