@@ -121,41 +121,25 @@ namespace Microsoft.Kinect
 
     public class Skeleton
     {
-        public SkeletonTrackingState TrackingState { get; set; }
+        public SkeletonTrackingState TrackingState { get; }
 
-        public FrameEdges ClippedEdges { get; set; }
+        public FrameEdges ClippedEdges { get; }
 
-        public JointCollection Joints { get; } = new JointCollection();
-    }
-
-    public sealed class JointCollection
-    {
-        private readonly Dictionary<JointType, Joint> joints = new Dictionary<JointType, Joint>();
-
-        public Joint this[JointType jointType]
-        {
-            get
-            {
-                Joint joint;
-                joints.TryGetValue(jointType, out joint);
-                return joint;
-            }
-            set { joints[jointType] = value; }
-        }
+        public IDictionary<JointType, Joint> Joints { get; } = new Dictionary<JointType, Joint>();
     }
 
     public struct Joint
     {
-        public SkeletonPoint Position { get; set; }
+        public SkeletonPoint Position { get; }
     }
 
     public struct SkeletonPoint
     {
-        public float X { get; set; }
+        public float X { get; }
 
-        public float Y { get; set; }
+        public float Y { get; }
 
-        public float Z { get; set; }
+        public float Z { get; }
     }
 
     public enum SkeletonTrackingState
