@@ -70,15 +70,7 @@ namespace Microsoft.Kinect
 
     public sealed class ColorImageFrame : IDisposable
     {
-        private readonly byte[] pixelData;
-
-        private ColorImageFrame(byte[] pixelData, int width, int height, int bytesPerPixel)
-        {
-            this.pixelData = pixelData;
-            Width = width;
-            Height = height;
-            BytesPerPixel = bytesPerPixel;
-        }
+        private readonly byte[] pixelData = new byte[0];
 
         public int PixelDataLength { get { return pixelData.Length; } }
 
@@ -100,12 +92,7 @@ namespace Microsoft.Kinect
 
     public sealed class SkeletonFrame : IDisposable
     {
-        private readonly Skeleton[] skeletons;
-
-        private SkeletonFrame(Skeleton[] skeletons)
-        {
-            this.skeletons = skeletons;
-        }
+        private readonly Skeleton[] skeletons = new Skeleton[0];
 
         public int SkeletonArrayLength { get { return skeletons.Length; } }
 
