@@ -45,11 +45,13 @@ namespace Proyecto_G1_BrazoKinect_2020
 
         TcpClient tcpclnt;
 
+        DispatcherTimer dtSec;
+
         public MainWindow()
         {
             InitializeComponent();
 
-            DispatcherTimer dtSec = new DispatcherTimer();
+            dtSec = new DispatcherTimer();
             // A 1 ms interval just makes the timer tick as fast as the dispatcher allows; the tick
             // counters in dtEnviar set the real pacing.
             dtSec.Interval = TimeSpan.FromMilliseconds(1);
@@ -94,6 +96,7 @@ namespace Proyecto_G1_BrazoKinect_2020
             {
                 try
                 {
+                    if (tcpclnt != null) tcpclnt.Close();
                     tcpclnt = new TcpClient();
                     // The TCP arm link always uses port 2000 at the address chosen in StartWindow.
                     tcpclnt.Connect(StartWindow.direccionIP, 2000);
@@ -246,7 +249,9 @@ namespace Proyecto_G1_BrazoKinect_2020
                     {
                         ErrorKL error = new ErrorKL();
                         error.ShowDialog();
-                        // Resetting the flag makes the next send reopen the port from scratch.
+                        // Closing the port and resetting the flag makes the next send reopen it
+                        // from scratch.
+                        if (port != null) port.Close();
                         portFirstOpen = true;
                     }
                 }
@@ -260,6 +265,7 @@ namespace Proyecto_G1_BrazoKinect_2020
                     {
                         ErrorKL error = new ErrorKL();
                         error.ShowDialog();
+                        port.Close();
                         portFirstOpen = true;
                     }
 
@@ -273,6 +279,9 @@ namespace Proyecto_G1_BrazoKinect_2020
         /// </summary>
         private void dtEnviar(object Sender, EventArgs e)
         {
+            // The error dialogs of SendMessage keep the dispatcher running, so the timer waits
+            // until this tick ends instead of sending again behind the open dialog.
+            dtSec.Stop();
             if (tEnvSec > 0)
             {
                 tEnvSec += 1;
@@ -336,6 +345,7 @@ namespace Proyecto_G1_BrazoKinect_2020
                     tEnviar = 0;
                 }
             }
+            dtSec.Start();
         }
 
         /// <summary>
@@ -470,7 +480,8 @@ namespace Proyecto_G1_BrazoKinect_2020
 
         private void btnGuardar_Click(object sender, RoutedEventArgs e)
         {
-            if (nPosi >= 1)
+            // The row after the saved ones holds the recording, so 49 sequences fill the 50 rows.
+            if (nPosi >= 1 && cantSec < 49)
             {
                 // The marker goes right after the last step so playback knows where to loop.
                 SecPos[cantSec, nPosi + 1] = "FIN";
@@ -484,6 +495,10 @@ namespace Proyecto_G1_BrazoKinect_2020
                 btnRecPos.IsEnabled = true;
                 txtXposi.Text = string.Format("");
             }
+            else if (nPosi >= 1)
+            {
+                MessageBox.Show("No more sequences can be saved, please delete one and try again", "Error");
+            }
             else
             {
                 NoRecPosition Error = new NoRecPosition();
@@ -496,14 +511,13 @@ namespace Proyecto_G1_BrazoKinect_2020
             int delete = listSecuencias.SelectedIndex;
             if (delete != -1)
             {
-                listSecuencias.Items.RemoveAt(listSecuencias.Items.IndexOf(listSecuencias.SelectedItem));
+                listSecuencias.Items.RemoveAt(delete);
                 for (int n = 0; n <= 22; n++)
                 {
                     SecPos[delete, n] = "";
                 }
-                // Shifts every later sequence up one row; this reads row c + 1, so it needs a row
-                // beyond cantSec in the array.
-                for (int c = delete; c <= cantSec; c++)
+                // Shifts every later sequence up one row, the recording in row cantSec included.
+                for (int c = delete; c < cantSec; c++)
                 {
                     for (int n = 0; n <= 22; n++)
                     {
@@ -601,6 +615,15 @@ namespace Proyecto_G1_BrazoKinect_2020
                 port.Close();
             }
             tEnvSec = 0;
+            // The hidden window stops sending, and gives up the sensor and the TCP link.
+            dtSec.Stop();
+            if (miKinect != null)
+            {
+                miKinect.SkeletonFrameReady -= miKinect_SkeletonFrameReady;
+                miKinect.ColorFrameReady -= miKinect_ColorFrameReady;
+                miKinect.Stop();
+            }
+            if (tcpclnt != null) tcpclnt.Close();
             Hide();
 
             StartWindow ventana = new StartWindow();

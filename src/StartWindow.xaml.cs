@@ -53,7 +53,9 @@ namespace Proyecto_G1_BrazoKinect_2020
                 if (recibido[i] == '$')
                 {
                     Console.WriteLine("R: " + new string(recepcion));
-                	RecepcionDatos(new string(recepcion));
+                    // The port raises this on its own thread; the replies open windows, so they are
+                    // handled on the window's thread.
+                    Dispatcher.BeginInvoke(new Action<string>(RecepcionDatos), new string(recepcion));
                 }
             }
 
@@ -68,6 +70,8 @@ namespace Proyecto_G1_BrazoKinect_2020
             if (datos == "!Pok$")
             {
                 contraseniaIncorrecta = false;
+                // Over USB the reply comes after btnIniciar_Click has checked the flag.
+                if (conexionUSB) OpenMainWindow();
             }
             if (datos == "!Wwr$")
             {
@@ -116,6 +120,8 @@ namespace Proyecto_G1_BrazoKinect_2020
                     catch
                     {
                         Console.WriteLine("no me respondio el server");
+                        Errores_y_Avisos.ErrorServidor errorServidor = new Errores_y_Avisos.ErrorServidor();
+                        errorServidor.ShowDialog();
                     }
                 }
                 catch
@@ -143,6 +149,7 @@ namespace Proyecto_G1_BrazoKinect_2020
                     }
                     catch
                     {
+                        if (port != null) port.Close();
                         portFirstOpen = true;
                         radiobtnUSB.IsChecked = false;
                         Errores_y_Avisos.ErrorKL ErrorKaysuno = new Errores_y_Avisos.ErrorKL();
@@ -157,6 +164,7 @@ namespace Proyecto_G1_BrazoKinect_2020
                     }
                     catch
                     {
+                        if (port != null) port.Close();
                         portFirstOpen = true;
                         radiobtnUSB.IsChecked = false;
                         Errores_y_Avisos.ErrorKL ErrorKaysuno = new Errores_y_Avisos.ErrorKL();
@@ -228,6 +236,7 @@ namespace Proyecto_G1_BrazoKinect_2020
             conexionUSB = false;
             try
             {
+                if (tcpclnt != null) tcpclnt.Close();
                 tcpclnt = new TcpClient();
                 tcpclnt.Connect(direccionIP, 2000);
             }

@@ -30,6 +30,10 @@ namespace Microsoft.Kinect
         public void Start()
         {
         }
+
+        public void Stop()
+        {
+        }
     }
 
     public sealed class SkeletonStream
