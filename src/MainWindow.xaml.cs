@@ -386,27 +386,27 @@ namespace Proyecto_G1_BrazoKinect_2020
                         if ((esqueleto.ClippedEdges & FrameEdges.Left) != 0) { mensaje += "Moverse mas a la derecha"; }
                     }
 
-                    Joint MuñeDer = esqueleto.Joints[JointType.HandRight];
-                    SkeletonPoint PosiMuñeDer = MuñeDer.Position;
-                    // Despite the names, the left hand drives the base and the right hand drives
-                    // the other three motors.
-                    Joint HombDer = esqueleto.Joints[JointType.HandLeft];
-                    SkeletonPoint PosiHombDer = HombDer.Position;
+                    Joint ManoDer = esqueleto.Joints[JointType.HandRight];
+                    SkeletonPoint PosiManoDer = ManoDer.Position;
+                    // The left hand drives the base and the right hand drives the other three
+                    // motors.
+                    Joint ManoIzq = esqueleto.Joints[JointType.HandLeft];
+                    SkeletonPoint PosiManoIzq = ManoIzq.Position;
 
                     //Calculando los grados base
-                    double BaseG = ((PosiHombDer.Y * 130) + 75) / 1.44d; //Para la Base del brazo
+                    double BaseG = ((PosiManoIzq.Y * 130) + 75) / 1.44d; //Para la Base del brazo
                     // Clamped to 0-99 so "{0:00}" always yields two digits.
                     if (BaseG >= 99) { BaseG = 99; }
                     if (BaseG <= 0) { BaseG = 0; }
-                    double Motor1G = ((PosiMuñeDer.X * 130) + 75) / 1.44d; //Para el motor 1
+                    double Motor1G = ((PosiManoDer.X * 130) + 75) / 1.44d; //Para el motor 1
                     if (Motor1G >= 99) { Motor1G = 99; }
                     if (Motor1G <= 0) { Motor1G = 0; }
-                    double Motor2G = ((PosiMuñeDer.Y * 130) + 75) / 1.44d; //Para el motor 2
+                    double Motor2G = ((PosiManoDer.Y * 130) + 75) / 1.44d; //Para el motor 2
                     if (Motor2G >= 99) { Motor2G = 99; }
                     if (Motor2G <= 0) { Motor2G = 0; }
                     // Depth has no offset: Z = 1 m gives 130 / 1.44 ≈ 90, and past about 1.1 m the
                     // value is clamped to 99.
-                    double Motor3G = (PosiMuñeDer.Z * 130) / 1.44d; //Para el motor 3
+                    double Motor3G = (PosiManoDer.Z * 130) / 1.44d; //Para el motor 3
                     if (Motor3G >= 99) { Motor3G = 99; }
                     if (Motor3G <= 0) { Motor3G = 0; }
                     // "{0:00}" rounds the double to a whole two-digit number.
@@ -536,11 +536,11 @@ namespace Proyecto_G1_BrazoKinect_2020
         private void btnCambNombre_Click(object sender, RoutedEventArgs e)
         {
             // Only the displayed name changes; the stored steps stay in the same row.
-            int delete = listSecuencias.SelectedIndex;
+            int seleccion = listSecuencias.SelectedIndex;
             if (listSecuencias.SelectedIndex != -1)
             {
-                listSecuencias.Items.RemoveAt(delete);
-                listSecuencias.Items.Insert(delete, textNuevoNombre.Text);
+                listSecuencias.Items.RemoveAt(seleccion);
+                listSecuencias.Items.Insert(seleccion, textNuevoNombre.Text);
                 textNuevoNombre.Text = "New Name";
             }
             else

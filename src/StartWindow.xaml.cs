@@ -9,7 +9,7 @@ using System.Text;
 namespace Proyecto_G1_BrazoKinect_2020
 {
     /// <summary>
-    /// Lógica de interacción para StartWindow.xam
+    /// Lógica de interacción para StartWindow.xaml
     /// </summary>
     public partial class StartWindow : Window
     {
